@@ -1,0 +1,11 @@
+namespace ixnoZa.DVR
+{
+	/// <summary>
+	/// Chooses whether AddAccountForm fills its fields from the account.
+	/// </summary>
+	public enum AddAccountActions
+	{
+		Add		= 0,
+		Modify	= 1
+	}
+}
