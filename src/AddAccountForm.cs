@@ -6,8 +6,8 @@ using System.Windows.Forms;
 namespace ixnoZa.DVR
 {
 	/// <summary>
-	/// Dialog that creates or edits an Account in place. Values reach the passed account only while
-	/// the form closes, and only up to the first field that fails validation.
+	/// Dialog that creates or edits an Account in place. Values reach the passed account only when
+	/// the form closes with OK, and only up to the first field that fails validation.
 	/// </summary>
 	public class AddAccountForm : System.Windows.Forms.Form
 	{
@@ -194,11 +194,16 @@ namespace ixnoZa.DVR
 
 
         /// <summary>
-        /// This runs on every close, including Cancel. Cancel therefore also writes the fields to
-        /// the account, and the dialog stays open until every field validates.
+        /// This runs on every close, but only a close with OK checks the fields and writes them to
+        /// the account; then the dialog stays open until every field validates. Cancel leaves the
+        /// account as it was.
         /// </summary>
         private void FormClosing(object sender, CancelEventArgs e)
         {
+            if (DialogResult != DialogResult.OK)
+            {
+                return;
+            }
             if (textBoxDescription.Text.Trim() == "")
             {
                 MessageBox.Show("Please input description.");

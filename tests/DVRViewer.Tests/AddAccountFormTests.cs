@@ -59,5 +59,16 @@ namespace ixnoZa.DVR.Tests
             Assert.Equal(new[] { "Shop", "10.0.0.5", "8080", "admin", "1234" }, shown);
             Assert.Equal(new[] { "Office", "10.0.0.5", "9000", "admin", "secret" }, Fields(account));
         }
+
+        [Fact]
+        public void CancelClosesTheModifyDialogAndLeavesTheAccountUnchanged()
+        {
+            Account account = new Account { Description = "Shop", IP = "10.0.0.5", Port = 8080, User = "admin", Password = "1234" };
+            DialogResult result;
+            RunDialog(account, AddAccountActions.Modify, new[] { "Office", "10.0.0.6", "9000", "guest", "" }, "menuItemCancel", out result);
+
+            Assert.Equal(DialogResult.Cancel, result);
+            Assert.Equal(new[] { "Shop", "10.0.0.5", "8080", "admin", "1234" }, Fields(account));
+        }
     }
 }
