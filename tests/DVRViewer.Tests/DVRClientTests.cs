@@ -1,0 +1,88 @@
+using System.Drawing;
+using System.Linq;
+using System.Threading;
+using ixnoZa.DVR.Stubs;
+using Xunit;
+
+namespace ixnoZa.DVR.Tests
+{
+    public class DVRClientTests
+    {
+        static readonly DVRStatus[] TrailerStatuses =
+        {
+            DVRStatus.Default, DVRStatus.StatusM, DVRStatus.StatusA, DVRStatus.Default, DVRStatus.StatusV,
+            DVRStatus.Default, DVRStatus.Default, DVRStatus.Default, DVRStatus.Default, DVRStatus.Default,
+            DVRStatus.Default, DVRStatus.Default, DVRStatus.Default, DVRStatus.Default, DVRStatus.Default, DVRStatus.Default
+        };
+
+        static bool Near(Color a, Color b)
+        {
+            return System.Math.Abs(a.R - b.R) < 24 && System.Math.Abs(a.G - b.G) < 24 && System.Math.Abs(a.B - b.B) < 24;
+        }
+
+        [Fact]
+        public void LoginStatusAndImageGiveTheAskedChannelAndTheTrailerStatuses()
+        {
+            using (Recorder recorder = new Recorder())
+            {
+                DVRClient client = new DVRClient(Recorder.Account());
+                client.DVRCommandLogin();
+                client.DVRCommandGetStatus();
+                client.ChannelMode = DVRChannelModes.Channel7;
+                client.DVRCommandGetImage();
+
+                Assert.Equal(new[] { "port 80 ch 6 credentials ok" }, recorder.Lines);
+                Assert.True(Near(RecorderStandIn.ChannelColor(6), client.Image.GetPixel(160, 120)));
+                Assert.Equal(TrailerStatuses, client.Status);
+            }
+        }
+
+        [Fact]
+        public void WrongPasswordGivesNoPictureAndKeepsTheStatuses()
+        {
+            using (Recorder recorder = new Recorder())
+            {
+                DVRClient client = new DVRClient(Recorder.Account("wrong"));
+                client.DVRCommandLogin();
+                client.DVRCommandGetStatus();
+                client.DVRCommandGetImage();
+
+                Assert.Equal(new[] { "port 80 ch 0 credentials refused" }, recorder.Lines);
+                Assert.Null(client.Image);
+                Assert.All(client.Status, s => Assert.Equal(DVRStatus.Default, s));
+            }
+        }
+
+        [Fact]
+        public void QualityAndChannelChangesReachTheCommandPort()
+        {
+            using (Recorder recorder = new Recorder())
+            {
+                DVRClient client = new DVRClient(Recorder.Account());
+                client.DVRCommandLogin();
+                client.Quality = DVRQualityModes.Low;
+                client.DVRCommandSetQuality();
+                client.ChannelMode = DVRChannelModes.Channel13To16;
+                client.DVRCommandSetChannelMode();
+
+                Assert.True(FormHelper.PumpUntil(() => recorder.Lines.Length == 2));
+                Assert.Equal(new[] { "port 9000 ch 0 credentials ok", "port 9000 ch 19 credentials ok" }, recorder.Lines);
+            }
+        }
+
+        [Fact]
+        public void WithNoRecorderTheQueuedCommandsRaiseDVRError()
+        {
+            DVRClient client = new DVRClient(Recorder.Account());
+            ManualResetEvent error = new ManualResetEvent(false);
+            client.DVRError += delegate { error.Set(); };
+            client.StartCommandQueue();
+            client.AddToCommandQueue(client.DVRCommandLogin);
+            client.AddToCommandQueue(client.DVRCommandGetStatus);
+            client.AddToCommandQueue(client.DVRCommandGetImage);
+
+            Assert.True(error.WaitOne(10000));
+            Assert.Null(client.Image);
+        }
+    }
+}
