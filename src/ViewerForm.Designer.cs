@@ -34,6 +34,7 @@ namespace ixnoZa.DVR
             System.Windows.Forms.MenuItem menuItemView;
             System.Windows.Forms.MenuItem menuItemChannel1To8;
             System.Windows.Forms.MenuItem menuItemChannel9To16;
+            System.Windows.Forms.MenuItem menuItemQuad;
             System.Windows.Forms.MenuItem menuItemScreen;
             System.Windows.Forms.MenuItem menuItemQuality;
             System.Windows.Forms.MainMenu mainMenu;
@@ -56,6 +57,11 @@ namespace ixnoZa.DVR
             this.menuItemChannel14 = new System.Windows.Forms.MenuItem();
             this.menuItemChannel15 = new System.Windows.Forms.MenuItem();
             this.menuItemChannel16 = new System.Windows.Forms.MenuItem();
+            menuItemQuad = new System.Windows.Forms.MenuItem();
+            this.menuItemQuad1To4 = new System.Windows.Forms.MenuItem();
+            this.menuItemQuad5To8 = new System.Windows.Forms.MenuItem();
+            this.menuItemQuad9To12 = new System.Windows.Forms.MenuItem();
+            this.menuItemQuad13To16 = new System.Windows.Forms.MenuItem();
             menuItemScreen = new System.Windows.Forms.MenuItem();
             this.menuItemScreenOriginal = new System.Windows.Forms.MenuItem();
             this.menuItemScreenStretch = new System.Windows.Forms.MenuItem();
@@ -75,6 +81,7 @@ namespace ixnoZa.DVR
             // 
             menuItemView.MenuItems.Add(menuItemChannel1To8);
             menuItemView.MenuItems.Add(menuItemChannel9To16);
+            menuItemView.MenuItems.Add(menuItemQuad);
             menuItemView.MenuItems.Add(menuItemScreen);
             menuItemView.MenuItems.Add(menuItemQuality);
             menuItemView.MenuItems.Add(this.menuItemStatusBar);
@@ -184,6 +191,34 @@ namespace ixnoZa.DVR
             // 
             resources.ApplyResources(this.menuItemChannel16, "menuItemChannel16");
             this.menuItemChannel16.Click += new System.EventHandler(this.MenuItemChannel16Click);
+            // 
+            // menuItemQuad
+            // 
+            menuItemQuad.MenuItems.Add(this.menuItemQuad1To4);
+            menuItemQuad.MenuItems.Add(this.menuItemQuad5To8);
+            menuItemQuad.MenuItems.Add(this.menuItemQuad9To12);
+            menuItemQuad.MenuItems.Add(this.menuItemQuad13To16);
+            resources.ApplyResources(menuItemQuad, "menuItemQuad");
+            // 
+            // menuItemQuad1To4
+            // 
+            resources.ApplyResources(this.menuItemQuad1To4, "menuItemQuad1To4");
+            this.menuItemQuad1To4.Click += new System.EventHandler(this.MenuItemQuad1Click);
+            // 
+            // menuItemQuad5To8
+            // 
+            resources.ApplyResources(this.menuItemQuad5To8, "menuItemQuad5To8");
+            this.menuItemQuad5To8.Click += new System.EventHandler(this.MenuItemQuad2Click);
+            // 
+            // menuItemQuad9To12
+            // 
+            resources.ApplyResources(this.menuItemQuad9To12, "menuItemQuad9To12");
+            this.menuItemQuad9To12.Click += new System.EventHandler(this.MenuItemQuad3Click);
+            // 
+            // menuItemQuad13To16
+            // 
+            resources.ApplyResources(this.menuItemQuad13To16, "menuItemQuad13To16");
+            this.menuItemQuad13To16.Click += new System.EventHandler(this.MenuItemQuad4Click);
             // 
             // menuItemScreen
             // 
@@ -307,6 +342,10 @@ namespace ixnoZa.DVR
         private System.Windows.Forms.MenuItem menuItemChannel14;
         private System.Windows.Forms.MenuItem menuItemChannel15;
         private System.Windows.Forms.MenuItem menuItemChannel16;
+        private System.Windows.Forms.MenuItem menuItemQuad1To4;
+        private System.Windows.Forms.MenuItem menuItemQuad5To8;
+        private System.Windows.Forms.MenuItem menuItemQuad9To12;
+        private System.Windows.Forms.MenuItem menuItemQuad13To16;
         private System.Windows.Forms.MenuItem menuItemStatusBar;
         private System.Windows.Forms.MenuItem menuItemAlarm;
         private System.Windows.Forms.MenuItem menuItemScreenOriginal;

@@ -422,7 +422,7 @@ namespace ixnoZa.DVR
 
         /// <summary>
         /// Every item is cleared first, so that at most one single-channel item is checked. Quad
-        /// modes leave all sixteen unchecked because they have no menu entry.
+        /// modes leave all sixteen unchecked.
         /// </summary>
         private void UpdateMenuItemChannel()
         {
