@@ -1,5 +1,3 @@
-using System.Drawing;
-using System.Linq;
 using System.Threading;
 using ixnoZa.DVR.Stubs;
 using Xunit;
@@ -15,11 +13,6 @@ namespace ixnoZa.DVR.Tests
             DVRStatus.Default, DVRStatus.Default, DVRStatus.Default, DVRStatus.Default, DVRStatus.Default, DVRStatus.Default
         };
 
-        static bool Near(Color a, Color b)
-        {
-            return System.Math.Abs(a.R - b.R) < 24 && System.Math.Abs(a.G - b.G) < 24 && System.Math.Abs(a.B - b.B) < 24;
-        }
-
         [Fact]
         public void LoginStatusAndImageGiveTheAskedChannelAndTheTrailerStatuses()
         {
@@ -32,7 +25,7 @@ namespace ixnoZa.DVR.Tests
                 client.DVRCommandGetImage();
 
                 Assert.Equal(new[] { "port 80 ch 6 credentials ok" }, recorder.Lines);
-                Assert.True(Near(RecorderStandIn.ChannelColor(6), client.Image.GetPixel(160, 120)));
+                Assert.True(FormHelper.Near(RecorderStandIn.ChannelColor(6), client.Image.GetPixel(160, 120)));
                 Assert.Equal(TrailerStatuses, client.Status);
             }
         }

@@ -1,4 +1,6 @@
 using System;
+using System.Drawing;
+using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -29,6 +31,45 @@ namespace ixnoZa.DVR.Tests
         public static object Call(object owner, string method, params object[] args)
         {
             return owner.GetType().GetMethod(method, Private).Invoke(owner, args);
+        }
+
+        /// <summary>
+        /// Writes the account book that LoginForm loads from the folder of DVRViewer.exe.
+        /// </summary>
+        public static string WriteBook(params Account[] accounts)
+        {
+            string file = Path.Combine(Path.GetDirectoryName(typeof(LoginForm).Assembly.Location), "DVRAccounts.xml");
+            AccountBook book = new AccountBook();
+            foreach (Account account in accounts) book.Add(account);
+            book.Save(file);
+            return file;
+        }
+
+        /// <summary>
+        /// Runs the action once a form of that type is open and visible, e.g. a modal dialog that
+        /// the form under test opens.
+        /// </summary>
+        public static void WhenShown<T>(Action<T> action) where T : Form
+        {
+            EventHandler idle = null;
+            idle = delegate
+            {
+                foreach (Form form in Application.OpenForms)
+                {
+                    if (form is T && form.Visible)
+                    {
+                        Application.Idle -= idle;
+                        action((T)form);
+                        return;
+                    }
+                }
+            };
+            Application.Idle += idle;
+        }
+
+        public static bool Near(Color a, Color b)
+        {
+            return Math.Abs(a.R - b.R) < 24 && Math.Abs(a.G - b.G) < 24 && Math.Abs(a.B - b.B) < 24;
         }
 
         /// <summary>

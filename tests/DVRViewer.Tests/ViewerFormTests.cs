@@ -1,0 +1,153 @@
+using System.Drawing;
+using System.Globalization;
+using System.Threading;
+using System.Windows.Forms;
+using ixnoZa.DVR.Stubs;
+using Xunit;
+using static ixnoZa.DVR.Tests.FormHelper;
+
+namespace ixnoZa.DVR.Tests
+{
+    public class ViewerFormTests
+    {
+        /// <summary>
+        /// Shows the viewer as DVRViewerApp runs it; its FormLoad opens the login dialog, where the
+        /// recorder's account is selected and Login clicked.
+        /// </summary>
+        static ViewerForm OpenViewer()
+        {
+            WriteBook(Recorder.Account());
+            ViewerForm viewer = new ViewerForm();
+            WhenShown<LoginForm>(login =>
+            {
+                Field<ListView>(login, "listViewAccount").Items[0].Selected = true;
+                Click(login, "menuItemLogin");
+            });
+            viewer.Show();
+            return viewer;
+        }
+
+        static Bitmap Picture(ViewerForm viewer)
+        {
+            return (Bitmap)Field<PictureBox>(viewer, "pictureBoxCapture").Image;
+        }
+
+        [Fact]
+        public void LoginOpensTheLiveViewWithTheFpsInTheTitle()
+        {
+            using (new Recorder())
+            using (ViewerForm viewer = OpenViewer())
+            {
+                Assert.True(viewer.Visible);
+                Bitmap first = Picture(viewer);
+                Assert.NotNull(first);
+                Assert.True(PumpUntil(() => Picture(viewer) != first && viewer.Text.StartsWith("DVR - FPS ")));
+                Assert.True(double.Parse(viewer.Text.Substring("DVR - FPS ".Length), CultureInfo.CurrentCulture) > 0);
+                viewer.Close();
+            }
+        }
+
+        [Fact]
+        public void AChannelItemShowsThatChannelAndMovesTheCheck()
+        {
+            using (Recorder recorder = new Recorder())
+            using (ViewerForm viewer = OpenViewer())
+            {
+                Click(viewer, "menuItemChannel12");
+                Assert.True(PumpUntil(() => Near(RecorderStandIn.ChannelColor(11), Picture(viewer).GetPixel(160, 120))));
+                Assert.True(recorder.Saw("port 9000 ch 11 credentials ok"));
+                Assert.True(Field<MenuItem>(viewer, "menuItemChannel12").Checked);
+                Assert.False(Field<MenuItem>(viewer, "menuItemChannel1").Checked);
+                viewer.Close();
+            }
+        }
+
+        [Fact]
+        public void AQuadItemShowsTheFourChannelsOfThatQuad()
+        {
+            using (Recorder recorder = new Recorder())
+            using (ViewerForm viewer = OpenViewer())
+            {
+                Click(viewer, "menuItemQuad5To8");
+                Assert.True(PumpUntil(() => recorder.Saw("port 80 ch 17 credentials ok")
+                    && Near(RecorderStandIn.ChannelColor(4), Picture(viewer).GetPixel(80, 60))
+                    && Near(RecorderStandIn.ChannelColor(7), Picture(viewer).GetPixel(240, 180))));
+                Assert.False(Field<MenuItem>(viewer, "menuItemChannel1").Checked);
+                viewer.Close();
+            }
+        }
+
+        [Fact]
+        public void AQualityItemMovesTheCheckAndSendsTheCommand()
+        {
+            using (Recorder recorder = new Recorder())
+            using (ViewerForm viewer = OpenViewer())
+            {
+                Assert.True(Field<MenuItem>(viewer, "menuItemQualityHighest").Checked);
+                Click(viewer, "menuItemQualityLow");
+                Assert.True(Field<MenuItem>(viewer, "menuItemQualityLow").Checked);
+                Assert.False(Field<MenuItem>(viewer, "menuItemQualityHighest").Checked);
+                Assert.True(PumpUntil(() => recorder.Saw("port 9000 ch 0 credentials ok")));
+                viewer.Close();
+            }
+        }
+
+        [Fact]
+        public void ScreenModesCentreStretchOrFitThePicture()
+        {
+            using (new Recorder())
+            using (ViewerForm viewer = OpenViewer())
+            {
+                PictureBox box = Field<PictureBox>(viewer, "pictureBoxCapture");
+                Assert.Equal(PictureBoxSizeMode.StretchImage, box.SizeMode);
+
+                Click(viewer, "menuItemScreenFit");
+                // 320x240 kept at 4:3 within the 352x288 box.
+                Assert.Equal(new Size(352, 264), box.Image.Size);
+                Assert.Equal(PictureBoxSizeMode.CenterImage, box.SizeMode);
+                Assert.True(Field<MenuItem>(viewer, "menuItemScreenFit").Checked);
+
+                Click(viewer, "menuItemScreenOriginal");
+                Assert.Equal(new Size(320, 240), box.Image.Size);
+                Assert.Equal(PictureBoxSizeMode.CenterImage, box.SizeMode);
+                Assert.False(Field<MenuItem>(viewer, "menuItemScreenFit").Checked);
+                viewer.Close();
+            }
+        }
+
+        [Fact]
+        public void TheStatusBarShowsEachChannelsIconAndHides()
+        {
+            using (new Recorder("0120400000000000"))
+            using (ViewerForm viewer = OpenViewer())
+            {
+                PictureBox[] boxes = Field<PictureBox[]>(viewer, "m_pictureBoxStatus");
+                Bitmap[] channels = Field<Bitmap[]>(viewer, "m_imageChannels");
+                Assert.Equal(16, boxes.Length);
+                Assert.Equal(new Image[] { channels[0], Field<Bitmap>(viewer, "m_imageM"), Field<Bitmap>(viewer, "m_imageA"), channels[3], Field<Bitmap>(viewer, "m_imageV"), channels[15] },
+                    new[] { boxes[0].Image, boxes[1].Image, boxes[2].Image, boxes[3].Image, boxes[4].Image, boxes[15].Image });
+
+                Click(viewer, "menuItemStatusBar");
+                Assert.False(Field<MenuItem>(viewer, "menuItemStatusBar").Checked);
+                Assert.All(boxes, box => Assert.False(box.Visible));
+                Click(viewer, "menuItemStatusBar");
+                Assert.All(boxes, box => Assert.True(box.Visible));
+                viewer.Close();
+            }
+        }
+
+        [Fact]
+        public void ExitClosesTheViewerAndStopsTheClient()
+        {
+            using (new Recorder())
+            {
+                ViewerForm viewer = OpenViewer();
+                DVRClient client = Field<DVRClient>(viewer, "m_dvrClient");
+                Click(viewer, "menuItemExit");
+
+                Assert.True(viewer.IsDisposed);
+                Assert.True(Field<Thread>(client, "m_commandThread").Join(5000));
+            }
+        }
+    }
+}
