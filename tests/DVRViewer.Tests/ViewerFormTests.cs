@@ -1,5 +1,9 @@
+using System;
 using System.Drawing;
 using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using ixnoZa.DVR.Stubs;
@@ -14,7 +18,7 @@ namespace ixnoZa.DVR.Tests
         /// Shows the viewer as DVRViewerApp runs it; its FormLoad opens the login dialog, where the
         /// recorder's account is selected and Login clicked.
         /// </summary>
-        static ViewerForm OpenViewer()
+        static ViewerForm OpenViewer(bool stopOnDispose = true)
         {
             WriteBook(Recorder.Account());
             ViewerForm viewer = new ViewerForm();
@@ -24,6 +28,8 @@ namespace ixnoZa.DVR.Tests
                 Click(login, "menuItemLogin");
             });
             viewer.Show();
+            // Stops the polling loop however the test ends.
+            if (stopOnDispose) viewer.Disposed += delegate { Field<DVRClient>(viewer, "m_dvrClient").DVRCommandDisconnect(); };
             return viewer;
         }
 
@@ -43,7 +49,6 @@ namespace ixnoZa.DVR.Tests
                 Assert.NotNull(first);
                 Assert.True(PumpUntil(() => Picture(viewer) != first && viewer.Text.StartsWith("DVR - FPS ")));
                 Assert.True(double.Parse(viewer.Text.Substring("DVR - FPS ".Length), CultureInfo.CurrentCulture) > 0);
-                viewer.Close();
             }
         }
 
@@ -58,7 +63,6 @@ namespace ixnoZa.DVR.Tests
                 Assert.True(recorder.Saw("port 9000 ch 11 credentials ok"));
                 Assert.True(Field<MenuItem>(viewer, "menuItemChannel12").Checked);
                 Assert.False(Field<MenuItem>(viewer, "menuItemChannel1").Checked);
-                viewer.Close();
             }
         }
 
@@ -73,7 +77,6 @@ namespace ixnoZa.DVR.Tests
                     && Near(RecorderStandIn.ChannelColor(4), Picture(viewer).GetPixel(80, 60))
                     && Near(RecorderStandIn.ChannelColor(7), Picture(viewer).GetPixel(240, 180))));
                 Assert.False(Field<MenuItem>(viewer, "menuItemChannel1").Checked);
-                viewer.Close();
             }
         }
 
@@ -88,7 +91,6 @@ namespace ixnoZa.DVR.Tests
                 Assert.True(Field<MenuItem>(viewer, "menuItemQualityLow").Checked);
                 Assert.False(Field<MenuItem>(viewer, "menuItemQualityHighest").Checked);
                 Assert.True(PumpUntil(() => recorder.Saw("port 9000 ch 0 credentials ok")));
-                viewer.Close();
             }
         }
 
@@ -111,7 +113,6 @@ namespace ixnoZa.DVR.Tests
                 Assert.Equal(new Size(320, 240), box.Image.Size);
                 Assert.Equal(PictureBoxSizeMode.CenterImage, box.SizeMode);
                 Assert.False(Field<MenuItem>(viewer, "menuItemScreenFit").Checked);
-                viewer.Close();
             }
         }
 
@@ -132,7 +133,43 @@ namespace ixnoZa.DVR.Tests
                 Assert.All(boxes, box => Assert.False(box.Visible));
                 Click(viewer, "menuItemStatusBar");
                 Assert.All(boxes, box => Assert.True(box.Visible));
-                viewer.Close();
+            }
+        }
+
+        [DllImport("libc")] static extern int dup(int fd);
+        [DllImport("libc")] static extern int dup2(int fd, int fd2);
+
+        /// <summary>
+        /// The lines that native code (the PlaySound stand-in) writes to standard error meanwhile.
+        /// </summary>
+        static string[] NativeErrorLines(Action action)
+        {
+            string file = Path.GetTempFileName();
+            int saved = dup(2);
+            using (FileStream stream = new FileStream(file, FileMode.Create))
+            {
+                dup2((int)stream.SafeFileHandle.DangerousGetHandle(), 2);
+                try { action(); }
+                finally { dup2(saved, 2); }
+            }
+            string[] lines = File.ReadAllLines(file);
+            File.Delete(file);
+            return lines;
+        }
+
+        [Fact]
+        public void WithTheAlarmOnAStatusPassPlaysTheRoosterForEachChannelInMOrA()
+        {
+            using (new Recorder("0120400000000000"))
+            using (ViewerForm viewer = OpenViewer())
+            {
+                string[] off = NativeErrorLines(() => Call(viewer, "UpdateDVRStatus"));
+                Click(viewer, "menuItemAlarm");
+                Assert.True(Field<MenuItem>(viewer, "menuItemAlarm").Checked);
+                string[] on = NativeErrorLines(() => Call(viewer, "UpdateDVRStatus"));
+
+                Assert.DoesNotContain(off, line => line.StartsWith("PlaySound"));
+                Assert.Equal(2, on.Count(line => line.StartsWith("PlaySound ") && line.EndsWith("rooster.wav flags 0x20001")));
             }
         }
 
@@ -141,7 +178,7 @@ namespace ixnoZa.DVR.Tests
         {
             using (new Recorder())
             {
-                ViewerForm viewer = OpenViewer();
+                ViewerForm viewer = OpenViewer(false);
                 DVRClient client = Field<DVRClient>(viewer, "m_dvrClient");
                 Click(viewer, "menuItemExit");
 
