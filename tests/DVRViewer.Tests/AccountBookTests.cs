@@ -1,5 +1,6 @@
 using System.IO;
 using Xunit;
+using static ixnoZa.DVR.Tests.FormHelper;
 
 namespace ixnoZa.DVR.Tests
 {
@@ -18,10 +19,8 @@ namespace ixnoZa.DVR.Tests
             loaded.Load(file);
 
             Assert.Equal(2, loaded.Count);
-            Assert.Equal(new[] { "Shop", "10.1.2.3", "8000", "admin", "" },
-                new[] { loaded[0].Description, loaded[0].IP, loaded[0].Port.ToString(), loaded[0].User, loaded[0].Password });
-            Assert.Equal(new[] { "Home", "dvr.example", "65535", "guest", "p&<\"w" },
-                new[] { loaded[1].Description, loaded[1].IP, loaded[1].Port.ToString(), loaded[1].User, loaded[1].Password });
+            Assert.Equal(new[] { "Shop", "10.1.2.3", "8000", "admin", "" }, Fields(loaded[0]));
+            Assert.Equal(new[] { "Home", "dvr.example", "65535", "guest", "p&<\"w" }, Fields(loaded[1]));
             File.Delete(file);
         }
 

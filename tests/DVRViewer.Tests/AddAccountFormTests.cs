@@ -31,11 +31,6 @@ namespace ixnoZa.DVR.Tests
             return shown;
         }
 
-        static string[] Fields(Account a)
-        {
-            return new[] { a.Description, a.IP, a.Port.ToString(), a.User, a.Password };
-        }
-
         [Fact]
         public void AddDialogClosedWithOKFillsTheNewAccount()
         {

@@ -34,6 +34,23 @@ namespace ixnoZa.DVR.Tests
         }
 
         /// <summary>
+        /// The five fields of an account, the port as text, in the dialog's order.
+        /// </summary>
+        public static string[] Fields(Account a)
+        {
+            return new[] { a.Description, a.IP, a.Port.ToString(), a.User, a.Password };
+        }
+
+        /// <summary>
+        /// Selects the first account in the login dialog and clicks Login.
+        /// </summary>
+        public static void LoginToFirstAccount(LoginForm login)
+        {
+            Field<ListView>(login, "listViewAccount").Items[0].Selected = true;
+            Click(login, "menuItemLogin");
+        }
+
+        /// <summary>
         /// Writes the account book that LoginForm loads from the folder of DVRViewer.exe.
         /// </summary>
         public static string WriteBook(params Account[] accounts)

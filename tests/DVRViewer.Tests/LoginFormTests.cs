@@ -90,8 +90,7 @@ namespace ixnoZa.DVR.Tests
             using (LoginForm form = new LoginForm())
             {
                 form.Show();
-                Field<ListView>(form, "listViewAccount").Items[0].Selected = true;
-                Click(form, "menuItemLogin");
+                LoginToFirstAccount(form);
                 Assert.False(Field<MenuItem>(form, "menuItemOK").Enabled);
 
                 Assert.True(PumpUntil(() => form.DialogResult == DialogResult.Yes));
@@ -110,8 +109,7 @@ namespace ixnoZa.DVR.Tests
             using (LoginForm form = new LoginForm())
             {
                 form.Show();
-                Field<ListView>(form, "listViewAccount").Items[0].Selected = true;
-                Click(form, "menuItemLogin");
+                LoginToFirstAccount(form);
 
                 Assert.True(PumpUntil(() => Field<MenuItem>(form, "menuItemOK").Enabled));
                 Assert.Equal("Can't connect to server.", Field<Label>(form, "labelMessage").Text);

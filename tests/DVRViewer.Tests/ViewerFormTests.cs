@@ -22,11 +22,7 @@ namespace ixnoZa.DVR.Tests
         {
             WriteBook(Recorder.Account());
             ViewerForm viewer = new ViewerForm();
-            WhenShown<LoginForm>(login =>
-            {
-                Field<ListView>(login, "listViewAccount").Items[0].Selected = true;
-                Click(login, "menuItemLogin");
-            });
+            WhenShown<LoginForm>(LoginToFirstAccount);
             viewer.Show();
             // Stops the polling loop however the test ends.
             if (stopOnDispose) viewer.Disposed += delegate { Field<DVRClient>(viewer, "m_dvrClient").DVRCommandDisconnect(); };
