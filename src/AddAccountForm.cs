@@ -183,7 +183,6 @@ namespace ixnoZa.DVR
         private void ClickMenuItemOK(object sender, EventArgs e)
         {
             DialogResult = DialogResult.OK;
-            Close();
         }
 
         private void MenuItemCancelClick(object sender, EventArgs e)

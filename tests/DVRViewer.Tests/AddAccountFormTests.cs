@@ -56,6 +56,31 @@ namespace ixnoZa.DVR.Tests
         }
 
         [Fact]
+        public void AFailedCheckKeepsTheDialogOpenWithItsFieldsUntilOKPasses()
+        {
+            Account account = new Account();
+            AddAccountForm form = new AddAccountForm(account, AddAccountActions.Add);
+            string[] values = { "", "10.0.0.5", "8080", "admin", "1234" };
+            bool messageShown = false, openAfterMessage = false;
+            form.Shown += delegate
+            {
+                for (int i = 0; i < Boxes.Length; i++) Field<TextBox>(form, Boxes[i]).Text = values[i];
+                WhenShown<Form>(box => { messageShown = true; box.Close(); }, form);
+                Click(form, "menuItemOK");
+                openAfterMessage = form.Visible && Field<TextBox>(form, "textBoxIP").Text == "10.0.0.5";
+                Field<TextBox>(form, "textBoxDescription").Text = "Shop";
+                Click(form, "menuItemOK");
+            };
+            DialogResult result = form.ShowDialog();
+            form.Dispose();
+
+            Assert.True(messageShown);
+            Assert.True(openAfterMessage);
+            Assert.Equal(DialogResult.OK, result);
+            Assert.Equal(new[] { "Shop", "10.0.0.5", "8080", "admin", "1234" }, Fields(account));
+        }
+
+        [Fact]
         public void CancelClosesTheModifyDialogAndLeavesTheAccountUnchanged()
         {
             Account account = new Account { Description = "Shop", IP = "10.0.0.5", Port = 8080, User = "admin", Password = "1234" };

@@ -63,17 +63,17 @@ namespace ixnoZa.DVR.Tests
         }
 
         /// <summary>
-        /// Runs the action once a form of that type is open and visible, e.g. a modal dialog that
-        /// the form under test opens.
+        /// Runs the action once a form of that type, other than the one excepted, is open and
+        /// visible, e.g. a modal dialog or message box that the form under test opens.
         /// </summary>
-        public static void WhenShown<T>(Action<T> action) where T : Form
+        public static void WhenShown<T>(Action<T> action, Form except = null) where T : Form
         {
             EventHandler idle = null;
             idle = delegate
             {
                 foreach (Form form in Application.OpenForms)
                 {
-                    if (form is T && form.Visible)
+                    if (form is T && form.Visible && form != except)
                     {
                         Application.Idle -= idle;
                         action((T)form);
