@@ -83,6 +83,19 @@ namespace ixnoZa.DVR.Tests
         }
 
         [Fact]
+        public void CancellingTheFirstAddDialogLeavesLoginModifyAndDeleteDisabled()
+        {
+            File.Delete(WriteBook());
+            WhenShown<AddAccountForm>(dialog => Click(dialog, "menuItemCancel"));
+            using (LoginForm form = new LoginForm())
+            {
+                form.Show();
+                Assert.Empty(Field<ListView>(form, "listViewAccount").Items);
+                Assert.Equal(new[] { false, false, false }, Enabled(form));
+            }
+        }
+
+        [Fact]
         public void LoginClosesWithYesOnTheFirstPicture()
         {
             WriteBook(Recorder.Account());
