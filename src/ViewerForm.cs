@@ -123,7 +123,7 @@ namespace ixnoZa.DVR
             loginForm.ShowDialog();
             if (loginForm.DialogResult != DialogResult.Yes)
             {
-                this.Close();
+                this.BeginInvoke(new MethodInvoker(this.Close));
                 return;
             }
 
