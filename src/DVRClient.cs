@@ -492,7 +492,10 @@ namespace ixnoZa.DVR
 
         public void AddToCommandQueue(DVRCommandMethod method)
         {
-            m_commandQueue.Enqueue(method);
+            lock (m_commandQueue)
+            {
+                m_commandQueue.Enqueue(method);
+            }
         }
 
         /// <summary>
@@ -511,13 +514,17 @@ namespace ixnoZa.DVR
                         m_socket.Close();
                         m_socket = null;
                     }
-                    if (m_commandQueue.Count != 0)
+                    DVRCommandMethod method = null;
+                    lock (m_commandQueue)
                     {
-                        DVRCommandMethod method = m_commandQueue.Dequeue();
-                        if (method != null)
+                        if (m_commandQueue.Count != 0)
                         {
-                            method();
+                            method = m_commandQueue.Dequeue();
                         }
+                    }
+                    if (method != null)
+                    {
+                        method();
                     }
                 }
             }

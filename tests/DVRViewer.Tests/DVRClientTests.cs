@@ -1,4 +1,5 @@
 using System.Threading;
+using System.Threading.Tasks;
 using ixnoZa.DVR.Stubs;
 using Xunit;
 
@@ -61,6 +62,22 @@ namespace ixnoZa.DVR.Tests
                 Assert.True(FormHelper.PumpUntil(() => recorder.Lines.Length == 2));
                 Assert.Equal(new[] { "port 9000 ch 0 credentials ok", "port 9000 ch 19 credentials ok" }, recorder.Lines);
             }
+        }
+
+        [Fact]
+        public void CommandsQueuedFromSeveralThreadsAtOnceAllRunOnce()
+        {
+            DVRClient client = new DVRClient(Recorder.Account());
+            int runs = 0;
+            client.StartCommandQueue();
+            Parallel.For(0, 4, thread =>
+            {
+                for (int n = 0; n < 50000; n++) client.AddToCommandQueue(delegate { Interlocked.Increment(ref runs); });
+            });
+            FormHelper.PumpUntil(() => Volatile.Read(ref runs) == 200000);
+            client.DVRCommandDisconnect();
+
+            Assert.Equal(200000, runs);
         }
 
         [Fact]

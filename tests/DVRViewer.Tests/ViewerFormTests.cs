@@ -49,6 +49,24 @@ namespace ixnoZa.DVR.Tests
         }
 
         [Fact]
+        public void TheLiveViewResumesWhenTheRecorderIsBackAfterADropOut()
+        {
+            ViewerForm viewer;
+            using (new Recorder())
+            {
+                viewer = OpenViewer();
+            }
+            using (viewer)
+            {
+                PumpUntil(() => false, 2000); // the recorder is away for two seconds
+                using (Recorder recorder = new Recorder())
+                {
+                    Assert.True(PumpUntil(() => recorder.Lines.Length >= 3));
+                }
+            }
+        }
+
+        [Fact]
         public void AChannelItemShowsThatChannelAndMovesTheCheck()
         {
             using (Recorder recorder = new Recorder())
