@@ -198,10 +198,6 @@ namespace ixnoZa.DVR
                 listBuf.Add(buffer);
                 listLen.Add(len);
 
-                if (iContentLength >= 0 && totalLength >= iContentLength)
-                {
-                    break;
-                }
                 if (!bGotContentLength)
                 {
                     string strHeader = System.Text.Encoding.ASCII.GetString(buffer, 0, len);
@@ -239,6 +235,12 @@ namespace ixnoZa.DVR
                     // Set even when no Content-Length was found. Such a reply is read until the
                     // peer closes.
                     bGotContentLength = true;
+                }
+                // Checked after the length is read, so a reply that arrives whole in the first
+                // chunk ends the loop too.
+                if (iContentLength >= 0 && totalLength >= iContentLength)
+                {
+                    break;
                 }
             }
 

@@ -1,3 +1,11 @@
+using System;
+using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using ixnoZa.DVR.Stubs;
@@ -78,6 +86,61 @@ namespace ixnoZa.DVR.Tests
             client.DVRCommandDisconnect();
 
             Assert.Equal(200000, runs);
+        }
+
+        /// <summary>
+        /// A recorder on port 80 that takes one request, sends the reply (if any) in one write and
+        /// keeps the connection open until the client closes it.
+        /// </summary>
+        static TcpListener HoldingRecorder(byte[] reply)
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, RecorderStandIn.ImagePort);
+            listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+            listener.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    Socket socket = listener.AcceptSocket();
+                    byte[] buffer = new byte[4096];
+                    socket.Receive(buffer);
+                    if (reply != null) socket.Send(reply);
+                    while (socket.Receive(buffer) > 0) { }
+                }
+                catch (Exception) { }
+            }) { IsBackground = true }.Start();
+            return listener;
+        }
+
+        [Fact]
+        public void AReplyThatArrivesWholeInTheFirstChunkIsReadAtOnce()
+        {
+            MemoryStream reply = new MemoryStream();
+            using (Bitmap bitmap = new Bitmap(8, 8)) bitmap.Save(reply, ImageFormat.Jpeg);
+            byte[] trailer = new byte[74];
+            trailer[0] = (byte)'E';
+            trailer[3] = (byte)DVRStatus.StatusM;
+            reply.Write(trailer, 0, trailer.Length);
+            byte[] header = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + reply.Length + "\r\n\r\n");
+            byte[] whole = new byte[header.Length + reply.Length];
+            header.CopyTo(whole, 0);
+            reply.ToArray().CopyTo(whole, header.Length);
+            Assert.True(whole.Length <= 1024);
+
+            TcpListener listener = HoldingRecorder(whole);
+            try
+            {
+                DVRClient client = new DVRClient(Recorder.Account());
+                client.DVRCommandLogin();
+                client.DVRCommandGetStatus();
+                Stopwatch watch = Stopwatch.StartNew();
+                client.DVRCommandGetImage();
+
+                Assert.True(watch.ElapsedMilliseconds < 3000);
+                Assert.Equal(new Size(8, 8), client.Image.Size);
+                Assert.Equal(DVRStatus.StatusM, client.Status[1]);
+            }
+            finally { listener.Stop(); }
         }
 
         [Fact]
