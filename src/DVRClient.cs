@@ -107,7 +107,7 @@ namespace ixnoZa.DVR
 
         /// <summary>
         /// Timer callback, called every 200 ms. Once the count passes the limit, closing the socket
-        /// ends the blocked Receive, and GetImage completes with a null Image. With a limit of 6000
+        /// ends the blocked Receive, and GetImage completes here with a null Image. With a limit of 6000
         /// this happens on the 31st tick (count 6200), 6 s after start.
         /// </summary>
         public void CheckStatus(Object stateInfo)
@@ -377,7 +377,21 @@ namespace ixnoZa.DVR
             socket.Send(buffer);
             // Try receiveing until received image otherwise DISCONNECT
             this.Starttimer(6000);
-            byte[] bImage = this.Receive();
+            byte[] bImage;
+            try
+            {
+                bImage = this.Receive();
+            }
+            catch (Exception)
+            {
+                // Past the time limit CheckStatus has closed the socket and completed GetImage
+                // itself, so the loop goes on with the next command.
+                lock (m_lockThis)
+                {
+                    if (m_httptimer == null) return;
+                }
+                throw;
+            }
             this.Finaltimer();
             if (m_socket != null)
             {

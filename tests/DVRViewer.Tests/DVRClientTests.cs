@@ -144,6 +144,32 @@ namespace ixnoZa.DVR.Tests
         }
 
         [Fact]
+        public void AnImageRequestThatTimesOutCompletesWithNoPictureAndTheQueueGoesOn()
+        {
+            TcpListener listener = HoldingRecorder(null);
+            try
+            {
+                DVRClient client = new DVRClient(Recorder.Account());
+                int errors = 0, images = 0;
+                ManualResetEvent later = new ManualResetEvent(false);
+                client.DVRError += delegate { Interlocked.Increment(ref errors); };
+                client.DVRCommandCompleted += (sender, e) => { if (e.Command == DVRCommands.GetImage) Interlocked.Increment(ref images); };
+                client.StartCommandQueue();
+                client.AddToCommandQueue(client.DVRCommandLogin);
+                client.AddToCommandQueue(client.DVRCommandGetStatus);
+                client.AddToCommandQueue(client.DVRCommandGetImage);
+                client.AddToCommandQueue(delegate { later.Set(); });
+
+                Assert.True(later.WaitOne(10000));
+                Assert.True(FormHelper.PumpUntil(() => Volatile.Read(ref images) == 1));
+                client.DVRCommandDisconnect();
+                Assert.Equal(0, Volatile.Read(ref errors));
+                Assert.Null(client.Image);
+            }
+            finally { listener.Stop(); }
+        }
+
+        [Fact]
         public void WithNoRecorderTheQueuedCommandsRaiseDVRError()
         {
             DVRClient client = new DVRClient(Recorder.Account());
