@@ -7,7 +7,7 @@ namespace ixnoZa.DVR
 {
 	/// <summary>
 	/// Dialog that creates or edits an Account in place. Values reach the passed account only when
-	/// the form closes with OK, and only up to the first field that fails validation.
+	/// the form closes with OK, and only once every field passes validation.
 	/// </summary>
 	public class AddAccountForm : System.Windows.Forms.Form
 	{
@@ -210,10 +210,6 @@ namespace ixnoZa.DVR
                 e.Cancel = true;
                 return;
             }
-            // Each field is stored as soon as it passes. A later failure leaves the earlier fields
-            // already changed on the account.
-            m_account.Description = textBoxDescription.Text;
-
             if (textBoxIP.Text.Trim() == "")
             {
                 MessageBox.Show("Please input address.");
@@ -221,8 +217,6 @@ namespace ixnoZa.DVR
                 e.Cancel = true;
                 return;
             }
-            m_account.IP = textBoxIP.Text;
-
             ushort i = 0;
             try
             {
@@ -247,7 +241,6 @@ namespace ixnoZa.DVR
                 e.Cancel = true;
                 return;
             }
-            m_account.Port = i;
             if (textBoxUser.Text.Trim() == "")
             {
                 MessageBox.Show("Please input user name.");
@@ -255,6 +248,11 @@ namespace ixnoZa.DVR
                 e.Cancel = true;
                 return;
             }
+            // The fields are stored only after the last check, so a failed check, or a Cancel
+            // after it, leaves the account as it was.
+            m_account.Description = textBoxDescription.Text;
+            m_account.IP = textBoxIP.Text;
+            m_account.Port = i;
             m_account.User = textBoxUser.Text;
             // The password may be empty; it is never checked.
             m_account.Password = textBoxPassword.Text;

@@ -90,5 +90,26 @@ namespace ixnoZa.DVR.Tests
             Assert.Equal(DialogResult.Cancel, result);
             Assert.Equal(new[] { "Shop", "10.0.0.5", "8080", "admin", "1234" }, Fields(account));
         }
+
+        [Fact]
+        public void CancelAfterAFailedCheckLeavesTheModifiedAccountUnchanged()
+        {
+            Account account = new Account { Description = "Shop", IP = "10.0.0.5", Port = 8080, User = "admin", Password = "1234" };
+            AddAccountForm form = new AddAccountForm(account, AddAccountActions.Modify);
+            form.Shown += delegate
+            {
+                Field<TextBox>(form, "textBoxDescription").Text = "Office";
+                Field<TextBox>(form, "textBoxPort").Text = "9000";
+                Field<TextBox>(form, "textBoxUser").Text = "";
+                WhenShown<Form>(box => box.Close(), form);
+                Click(form, "menuItemOK");
+                Click(form, "menuItemCancel");
+            };
+            DialogResult result = form.ShowDialog();
+            form.Dispose();
+
+            Assert.Equal(DialogResult.Cancel, result);
+            Assert.Equal(new[] { "Shop", "10.0.0.5", "8080", "admin", "1234" }, Fields(account));
+        }
     }
 }
