@@ -288,15 +288,21 @@ namespace ixnoZa.DVR
                         }
 
                         // A new bitmap is made for every frame in Fit mode and stays in the
-                        // picture box until the next frame replaces it.
+                        // picture box until the next frame replaces and disposes it. The client's
+                        // current bitmap is never disposed here.
                         Bitmap target = new Bitmap(imageWidthFix, imageHeightFix);
                         using (Graphics graphics = Graphics.FromImage(target))
                         {
                             graphics.DrawImage(original, new Rectangle(0, 0, imageWidthFix, imageHeightFix), new Rectangle(0, 0, this.m_dvrClient.Image.Width, this.m_dvrClient.Image.Height), GraphicsUnit.Pixel);
                         }
 
+                        Image previous = this.pictureBoxCapture.Image;
                         this.pictureBoxCapture.SizeMode = PictureBoxSizeMode.CenterImage;
                         this.pictureBoxCapture.Image = target;
+                        if (previous != null && previous != original)
+                        {
+                            previous.Dispose();
+                        }
                     }
                     break;
             }

@@ -122,6 +122,9 @@ namespace ixnoZa.DVR.Tests
                 Assert.Equal(new Size(352, 264), box.Image.Size);
                 Assert.Equal(PictureBoxSizeMode.CenterImage, box.SizeMode);
                 Assert.True(Field<MenuItem>(viewer, "menuItemScreenFit").Checked);
+                Image fitted = box.Image;
+                Assert.True(PumpUntil(() => box.Image != fitted));
+                Assert.Throws<ArgumentException>(() => fitted.Width); // the next frame disposed it
 
                 Click(viewer, "menuItemScreenOriginal");
                 Assert.Equal(new Size(320, 240), box.Image.Size);
