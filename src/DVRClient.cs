@@ -148,13 +148,15 @@ namespace ixnoZa.DVR
         }
 
         /// <summary>
-        /// Builds the snapshot request for the channel in ChannelMode. m_base64 is set by
-        /// DVRCommandLogin; before that it is null, and the request carries no Authorization line.
+        /// Builds the snapshot request for the channel in ChannelMode; for SetQuality it also
+        /// carries the quality code given in var1. m_base64 is set by DVRCommandLogin; before that
+        /// it is null, and the request carries no Authorization line.
         /// </summary>
         byte[] GetCommandBuffer(DVRCommands command, string ip, string var1, string var2,string var3)
         {
             int i = (int)ChannelMode;
-            string data = "GET /cgi-bin/net_jpeg.cgi?ch="+i.ToString()+" HTTP/1.1\r\n";
+            string quality = command == DVRCommands.SetQuality ? "&quality=" + var1 : "";
+            string data = "GET /cgi-bin/net_jpeg.cgi?ch="+i.ToString()+quality+" HTTP/1.1\r\n";
             string data1 = "Accept: */*\r\n";
             string data2 = "Accept-Language: zh-tw\r\n";
             string data3 = "Accept-Encoding: gzip, deflate\r\n";

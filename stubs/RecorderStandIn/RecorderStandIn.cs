@@ -1,7 +1,8 @@
 // Stand-in for the digital video recorder that DVR Viewer talks to. It is not the device: it
 // answers the viewer's snapshot request (GET /cgi-bin/net_jpeg.cgi?ch=N with Basic credentials)
 // on 127.0.0.1 port 80 and on the account's command port with a JPEG drawn for that request and
-// the 74-byte status trailer that DVRClient reads, and logs one line per request.
+// the 74-byte status trailer that DVRClient reads, and logs one line per request (with the
+// quality code that a quality request carries).
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -91,20 +92,25 @@ namespace ixnoZa.DVR.Stubs
             stream.ReadTimeout = 5000;
             string request = ReadHeader(stream);
             int ch = -1;
+            string quality = "";
             bool authorized = false;
             foreach (string line in request.Split(new[] { "\r\n" }, StringSplitOptions.None))
             {
                 if (line.StartsWith("GET ") && line.Contains("?ch="))
                 {
-                    string value = line.Substring(line.IndexOf("?ch=") + 4).Split(' ')[0];
+                    string value = line.Substring(line.IndexOf("?ch=") + 4).Split(' ', '&')[0];
                     int.TryParse(value, out ch);
+                    if (line.Contains("&quality="))
+                    {
+                        quality = " quality " + line.Substring(line.IndexOf("&quality=") + 9).Split(' ', '&')[0];
+                    }
                 }
                 else if (line.StartsWith("Authorization:"))
                 {
                     authorized = line.Substring("Authorization:".Length).Trim() == m_credentials;
                 }
             }
-            m_log.WriteLine("port {0} ch {1} credentials {2}", port, ch, authorized ? "ok" : "refused");
+            m_log.WriteLine("port {0} ch {1}{2} credentials {3}", port, ch, quality, authorized ? "ok" : "refused");
 
             if (!authorized)
             {

@@ -62,13 +62,13 @@ namespace ixnoZa.DVR.Tests
             {
                 DVRClient client = new DVRClient(Recorder.Account());
                 client.DVRCommandLogin();
-                client.Quality = DVRQualityModes.Low;
+                client.Quality = DVRQualityModes.High;
                 client.DVRCommandSetQuality();
                 client.ChannelMode = DVRChannelModes.Channel13To16;
                 client.DVRCommandSetChannelMode();
 
                 Assert.True(FormHelper.PumpUntil(() => recorder.Lines.Length == 2));
-                Assert.Equal(new[] { "port 9000 ch 0 credentials ok", "port 9000 ch 19 credentials ok" }, recorder.Lines);
+                Assert.Equal(new[] { "port 9000 ch 0 quality 03 credentials ok", "port 9000 ch 19 credentials ok" }, recorder.Lines);
             }
         }
 

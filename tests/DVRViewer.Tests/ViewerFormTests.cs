@@ -104,7 +104,7 @@ namespace ixnoZa.DVR.Tests
                 Click(viewer, "menuItemQualityLow");
                 Assert.True(Field<MenuItem>(viewer, "menuItemQualityLow").Checked);
                 Assert.False(Field<MenuItem>(viewer, "menuItemQualityHighest").Checked);
-                Assert.True(PumpUntil(() => recorder.Saw("port 9000 ch 0 credentials ok")));
+                Assert.True(PumpUntil(() => recorder.Saw("port 9000 ch 0 quality 00 credentials ok")));
             }
         }
 
