@@ -315,8 +315,8 @@ namespace ixnoZa.DVR
             progressBar.Maximum = 5;
             progressBar.Value = 1;
             labelMessage.Text = "Connecting...";
-            // The menu stays disabled while commands are queued; only the error path turns it back
-            // on.
+            // The menu stays disabled while commands are queued; only an error or a refused login
+            // turns it back on.
             menuItemOK.Enabled = false;
             m_dvrClient.AddToCommandQueue(new DVRClient.DVRCommandMethod(m_dvrClient.DVRCommandLogin));
         }
@@ -370,9 +370,10 @@ namespace ixnoZa.DVR
                     }
                     else
                     {
-                        // Sets the label without Invoke, unlike the other branches, and leaves the
-                        // menu disabled.
-                        labelMessage.Text = "Wrong password.";
+                        // Marshalled like the other branches, and the menu is turned on again so
+                        // that the user can retry or exit.
+                        this.Invoke(new MethodInvoker(delegate { labelMessage.Text = "Wrong password."; }));
+                        this.Invoke(m_delegateDVRError);
                     }
                     break;
                 case DVRCommands.GetStatus:
