@@ -16,9 +16,10 @@ namespace ixnoZa.DVR
         /// </summary>
         public void Load(string file)
         {
+            XmlReader reader = null;
             try
             {
-                XmlReader reader = XmlReader.Create(file);
+                reader = XmlReader.Create(file);
                 while (true)
                 {
                     // Each account element is read from its attributes; elements are found at any
@@ -37,6 +38,11 @@ namespace ixnoZa.DVR
                 reader.Close();
             }
             catch(Exception){}
+            finally
+            {
+                // The file is closed on a failed read too.
+                if (reader != null) reader.Close();
+            }
         }
 
         /// <summary>
