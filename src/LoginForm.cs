@@ -315,8 +315,8 @@ namespace ixnoZa.DVR
             progressBar.Maximum = 5;
             progressBar.Value = 1;
             labelMessage.Text = "Connecting...";
-            // The menu stays disabled while commands are queued; only an error or a refused login
-            // turns it back on.
+            // The menu stays disabled while commands are queued; only an error, a refused login or
+            // a first image request that brings no picture turns it back on.
             menuItemOK.Enabled = false;
             m_dvrClient.AddToCommandQueue(new DVRClient.DVRCommandMethod(m_dvrClient.DVRCommandLogin));
         }
@@ -386,6 +386,16 @@ namespace ixnoZa.DVR
                     this.Invoke(m_delegateUpdateProgress, 4, "Get captured image...");
                     break;
                 case DVRCommands.GetImage:
+                    if (m_dvrClient.Image == null)
+                    {
+                        // No picture came, as when the recorder refuses the password, so there is
+                        // no login. Disconnect ends this client's command thread; it is called last,
+                        // because on that thread it ends this handler too.
+                        this.Invoke(m_delegateUpdateProgress, 0, "Wrong password.");
+                        this.Invoke(m_delegateDVRError);
+                        ((DVRClient)sender).DVRCommandDisconnect();
+                        break;
+                    }
                     this.Invoke(m_delegateUpdateProgress, 5, "Connected.");
                     // Closing is marshalled to the UI thread after progress reaches 5.
                     this.Invoke(m_delegateInvokeGetImageCompleted);

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 using static ixnoZa.DVR.Tests.FormHelper;
@@ -112,6 +113,25 @@ namespace ixnoZa.DVR.Tests
                 Assert.NotNull(form.DVRClient.Image);
                 Assert.Equal(DVRChannelModes.Channel1, form.DVRClient.ChannelMode);
                 form.DVRClient.DVRCommandDisconnect();
+            }
+        }
+
+        [Fact]
+        public void LoginThatTheRecorderRefusesSaysSoAndEnablesTheMenuAgain()
+        {
+            WriteBook(Recorder.Account("wrong"));
+            using (Recorder recorder = new Recorder())
+            using (LoginForm form = new LoginForm())
+            {
+                form.Show();
+                LoginToFirstAccount(form);
+
+                Assert.True(PumpUntil(() => Field<MenuItem>(form, "menuItemOK").Enabled));
+                Assert.Equal("Wrong password.", Field<Label>(form, "labelMessage").Text);
+                Assert.Equal(0, Field<ProgressBar>(form, "progressBar").Value);
+                Assert.Equal(DialogResult.None, form.DialogResult);
+                Assert.True(Field<Thread>(form.DVRClient, "m_commandThread").Join(5000));
+                Assert.Equal(new[] { "port 80 ch 0 credentials refused" }, recorder.Lines);
             }
         }
 
