@@ -387,10 +387,12 @@ namespace ixnoZa.DVR
             catch (Exception)
             {
                 // Past the time limit CheckStatus has closed the socket and completed GetImage
-                // itself, so the loop goes on with the next command.
+                // itself, so the loop goes on with the next command. Any other failure stops the
+                // timer, which would otherwise tick on into the next request's count.
                 lock (m_lockThis)
                 {
                     if (m_httptimer == null) return;
+                    this.Finaltimer();
                 }
                 throw;
             }

@@ -89,10 +89,10 @@ namespace ixnoZa.DVR.Tests
         }
 
         /// <summary>
-        /// A recorder on port 80 that takes one request, sends the reply (if any) in one write and
-        /// keeps the connection open until the client closes it.
+        /// A recorder on port 80 that resets the first connections, then takes one request, sends
+        /// the reply (if any) in one write and keeps the connection open until the client closes it.
         /// </summary>
-        static TcpListener HoldingRecorder(byte[] reply)
+        static TcpListener HoldingRecorder(byte[] reply, int resets = 0)
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, RecorderStandIn.ImagePort);
             listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
@@ -104,6 +104,13 @@ namespace ixnoZa.DVR.Tests
                     Socket socket = listener.AcceptSocket();
                     byte[] buffer = new byte[4096];
                     socket.Receive(buffer);
+                    for (; resets > 0; resets--)
+                    {
+                        socket.LingerState = new LingerOption(true, 0);
+                        socket.Close();
+                        socket = listener.AcceptSocket();
+                        socket.Receive(buffer);
+                    }
                     if (reply != null) socket.Send(reply);
                     while (socket.Receive(buffer) > 0) { }
                 }
@@ -146,22 +153,26 @@ namespace ixnoZa.DVR.Tests
         [Fact]
         public void AnImageRequestThatTimesOutCompletesWithNoPictureAndTheQueueGoesOn()
         {
-            TcpListener listener = HoldingRecorder(null);
+            TcpListener listener = HoldingRecorder(null, 1);
             try
             {
                 DVRClient client = new DVRClient(Recorder.Account());
+                client.DVRCommandLogin();
+                client.DVRCommandGetStatus();
+                // A reset connection fails the first request and must stop its timer too.
+                Assert.ThrowsAny<SocketException>(() => client.DVRCommandGetImage());
                 int errors = 0, images = 0;
                 ManualResetEvent later = new ManualResetEvent(false);
                 client.DVRError += delegate { Interlocked.Increment(ref errors); };
                 client.DVRCommandCompleted += (sender, e) => { if (e.Command == DVRCommands.GetImage) Interlocked.Increment(ref images); };
                 client.StartCommandQueue();
-                client.AddToCommandQueue(client.DVRCommandLogin);
-                client.AddToCommandQueue(client.DVRCommandGetStatus);
+                Stopwatch watch = Stopwatch.StartNew();
                 client.AddToCommandQueue(client.DVRCommandGetImage);
                 client.AddToCommandQueue(delegate { later.Set(); });
 
                 Assert.True(later.WaitOne(10000));
                 Assert.True(FormHelper.PumpUntil(() => Volatile.Read(ref images) == 1));
+                Assert.True(watch.ElapsedMilliseconds > 5500); // the full time limit of 6 s
                 client.DVRCommandDisconnect();
                 Assert.Equal(0, Volatile.Read(ref errors));
                 Assert.Null(client.Image);
