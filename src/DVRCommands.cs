@@ -5,10 +5,7 @@ namespace ixnoZa.DVR
 		Login			=(258),
         GetStatus		=(270),
         GetQuality		=(251),
-		/// <summary>
-		/// This evaluates to 260.
-		/// </summary>
-		SetQuality		=(130 * 2),
+		SetQuality		=(260),
 		SetChannelMode	=(249),
         GetImage        =(998),
 		Disconnect		=(999)
