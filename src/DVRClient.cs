@@ -6,7 +6,6 @@ using System.Net;
 using System.Drawing;
 using System.IO;
 using System.Threading;
-using ixnoZa.DVR;
 
 namespace ixnoZa.DVR
 {
