@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text;
 using System.Net.Sockets;
 using System.Net;
 using System.Drawing;
@@ -66,15 +65,14 @@ namespace ixnoZa.DVR
             m_account = account;
             try
             {
-                IPAddress ip = IPAddress.Parse(m_account.IP);
+                IPAddress.Parse(m_account.IP);
                 m_IP = m_account.IP;
             }
             catch (FormatException )
             {
-                IPHostEntry host = null;
                 try
                 {
-                    host = Dns.GetHostEntry(m_account.IP);
+                    IPHostEntry host = Dns.GetHostEntry(m_account.IP);
                     m_IP = host.AddressList[0].ToString();
                 }
                 catch (System.Exception )
@@ -228,7 +226,6 @@ namespace ixnoZa.DVR
                             }
                         }
                         String strContentLength = System.Text.Encoding.ASCII.GetString(buffer, index, length);
-                        strContentLength.Trim();
                         // Int32.Parse accepts leading and trailing white space, so the space after
                         // the colon is allowed.
                         iContentLength = Int32.Parse(strContentLength) + iHeaderLength;
@@ -291,15 +288,12 @@ namespace ixnoZa.DVR
         /// </summary>
         public void DVRCommandLogin()
         {
-            bool isConnected = true;
             byte[] bytes = System.Text.Encoding.ASCII.GetBytes(m_account.User + ":" + m_account.Password);
             Base64Encoder enc = new Base64Encoder(bytes);
-            StringBuilder b = new StringBuilder();
-            b.Append(enc.GetEncoded());
-            m_base64 = "Authorization: Basic " + b.ToString() + "\r\n";
+            m_base64 = "Authorization: Basic " + enc.GetEncoded() + "\r\n";
             m_isPAL = false;
             m_serverPort = 80;
-            m_isConnected = isConnected;
+            m_isConnected = true;
             RaiseDVRCommandCompleted(DVRCommands.Login);
         }
         public DVRStatus[] Status{get{return m_status;}}
@@ -345,7 +339,6 @@ namespace ixnoZa.DVR
             byte[] send = this.GetCommandBuffer(DVRCommands.SetQuality, m_IP, p0, "", "");
             socket.Send(send);
             socket.Close();
-            socket = null;
 
             RaiseDVRCommandCompleted(DVRCommands.SetQuality);
         }
@@ -361,7 +354,6 @@ namespace ixnoZa.DVR
             byte[] send = this.GetCommandBuffer(DVRCommands.SetChannelMode, m_IP, ((int)m_channelMode).ToString(), "", "");
             socket.Send(send);
             socket.Close();
-            socket = null;
             RaiseDVRCommandCompleted(DVRCommands.SetChannelMode);
         }
 
@@ -417,11 +409,7 @@ namespace ixnoZa.DVR
                 return;
             }
 
-            Bitmap bmp = new Bitmap(new MemoryStream(bImage, start, bImage.Length - start));
-            if (bmp != null)
-            {
-                m_image = bmp;
-            }
+            m_image = new Bitmap(new MemoryStream(bImage, start, bImage.Length - start));
 
             // The status trailer is marked by 'E' at 74 bytes from the end, and the 16 channel
             // bytes start 72 from the end. For a 10000-byte reply, it checks index 9926 and reads
