@@ -420,7 +420,7 @@ namespace ixnoZa.DVR
 				{
 					// Bytes are cast without checks, so combined bit values such as 3 or 5 pass
 					// through unchanged.
-					m_status[i] = (DVRStatus)bImage[bImage.Length - (0x20 + 40) + i];
+					m_status[i] = (DVRStatus)bImage[bImage.Length - (32 + 40) + i];
 				}
             }
 
