@@ -109,8 +109,6 @@ namespace ixnoZa.DVR
                         break;
                 }
             }
-
-            return;
         }
 
         /// <summary>
@@ -214,7 +212,6 @@ namespace ixnoZa.DVR
                     }
                     break;
             }
-            return;
         }
 
         /// <summary>
@@ -293,7 +290,7 @@ namespace ixnoZa.DVR
                         Bitmap target = new Bitmap(imageWidthFix, imageHeightFix);
                         using (Graphics graphics = Graphics.FromImage(target))
                         {
-                            graphics.DrawImage(original, new Rectangle(0, 0, imageWidthFix, imageHeightFix), new Rectangle(0, 0, this.m_dvrClient.Image.Width, this.m_dvrClient.Image.Height), GraphicsUnit.Pixel);
+                            graphics.DrawImage(original, new Rectangle(0, 0, imageWidthFix, imageHeightFix), new Rectangle(0, 0, original.Width, original.Height), GraphicsUnit.Pixel);
                         }
 
                         Image previous = this.pictureBoxCapture.Image;
