@@ -35,12 +35,11 @@ namespace ixnoZa.DVR
                     };
                     m_accountList.Add(account);
                 }
-                reader.Close();
             }
             catch(Exception){}
             finally
             {
-                // The file is closed on a failed read too.
+                // The file is closed here on a failed read too.
                 if (reader != null) reader.Close();
             }
         }
