@@ -495,7 +495,7 @@ namespace ixnoZa.DVR
             m_commandThread.Start();
         }
 
-        System.Collections.Generic.Queue<DVRCommandMethod> m_commandQueue = new System.Collections.Generic.Queue<DVRCommandMethod>();
+        Queue<DVRCommandMethod> m_commandQueue = new Queue<DVRCommandMethod>();
 
         public void AddToCommandQueue(DVRCommandMethod method)
         {
